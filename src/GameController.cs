@@ -126,6 +126,7 @@ public class GameController : MonoBehaviour
         CarRB.velocity = Vector3.zero;
         // Must match the starting value in spawm, or the next run begins faster than the first.
         spawnObj.gravityscale = 0.2f;
+        countneeded = 0;
         //Reset texts
         BestScoretxt.text = BestScore.ToString() + "m";
         count = 0;

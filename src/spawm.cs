@@ -42,13 +42,12 @@ public class spawm : MonoBehaviour
             //Check if its needed to avoid the larger cars in specific scores
             if (gameController.count < 1000)
             {
-                while (number == 3)
+                while (number == 3 || number == 4)
                 {
                     number = Random.Range(0, cars.Length);
                 }
             }
-            // Not an else: rerolling here may land back on 3, which is allowed since this check
-            // only excludes 4.
+            // Not an else: from 1000 m to 3000 m only car 4 is kept out.
             if (gameController.count < 3000)
             {
                 while (number == 4)
