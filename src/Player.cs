@@ -29,7 +29,7 @@ public class Player : MonoBehaviour
     public void OnTriggerEnter2D(Collider2D collision)
     {
         //If the player collides with a car/enemy
-        if (collision.gameObject.CompareTag("enemy"))
+        if (collision.gameObject.CompareTag("enemy") && GameController.isPlay)
         {
             gameController.GameOver();
             // Enemies without a Rigidbody2D still end the run but leave the player car's velocity
